@@ -102,6 +102,7 @@ namespace Views
 
 		public BaseScreen Init (int level, int car, System.Action onBack, Action<int, bool> onComplete, Action onRestart, Action onNext)
 		{
+			this.level = level;
 			LevelEvent ("Started");
 			nameSuffix = level.ToString ();
 			BackClick = onBack;
@@ -118,7 +119,6 @@ namespace Views
 			// value of -3 loads "Level_3" and drives it in reverse.
 			int sceneIndex = Math.Abs (Tracks.Model [level - 1]);
 			reverse = Tracks.Model [level - 1] < 0;
-			this.level = level;
 
 			this.car = car;
 
