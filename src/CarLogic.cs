@@ -48,10 +48,10 @@ public class CarLogic : MonoBehaviour
 		}
 	}
 
-	public Vector3 GetPosDist (float dist, float ca)
+	public Vector3 GetPosDist (float dist, float alpha)
 	{
 		var layer = loft.Layers [0];
-		var pos = layer.transform.TransformPoint (layer.SampleSplines (loft, ca, dist / length));
+		var pos = layer.transform.TransformPoint (layer.SampleSplines (loft, alpha, dist / length));
 		RaycastHit hit;
 		if (meshCollider.Raycast (new Ray (pos + Vector3.up * 10, Vector3.down), out hit, 100)) {
 			return hit.point;

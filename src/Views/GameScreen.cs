@@ -11,7 +11,7 @@ namespace Views
 
 	public class GameScreen : BaseScreen
 	{
-		System.Action onPlay;
+		Action onPlay;
 		GameObject carGO;
 		MegaShape shape;
 		AutoCam autoCam;
@@ -100,7 +100,7 @@ namespace Views
 			}
 		}
 
-		public BaseScreen Init (int level, int car, System.Action onBack, Action<int, bool> onComplete, Action onRestart, Action onNext)
+		public BaseScreen Init (int level, int car, Action onBack, Action<int, bool> onComplete, Action onRestart, Action onNext)
 		{
 			this.level = level;
 			LevelEvent ("Started");
@@ -142,15 +142,15 @@ namespace Views
 		{
 			startTime = Time.time;
 			aiFinished = false;
-			Action<GameObject> sh = delegate(GameObject carObj) {
-				var s = ResourceLoader.Instantiate ("Prefabs/Car Shadow", carObj.gameObject, false);
-				s.transform.localPosition = new Vector3 (0, 1.81f, 0);
-				s.transform.localScale = Vector3.one;
+			Action<GameObject> addShadow = delegate(GameObject carObj) {
+				var shadow = ResourceLoader.Instantiate ("Prefabs/Car Shadow", carObj, false);
+				shadow.transform.localPosition = new Vector3 (0, 1.81f, 0);
+				shadow.transform.localScale = Vector3.one;
 			};
 
 			carGO = (GameObject)UnityEngine.Object.Instantiate (Main.cars [car]);
 			carGO.transform.localScale = Vector3.one * 0.42f;
-			sh (carGO);
+			addShadow (carGO);
 
 			var trackGO = GameObject.FindGameObjectWithTag ("Track");
 			trackCollider = trackGO.AddComponent<MeshCollider> ();
@@ -221,39 +221,38 @@ namespace Views
 				// A seed fixed per level makes every play of that level produce the same layout.
 				var rnd = new Random (level * 121);
 				int totalAdded = 0;
-				float ob = 0.4f;
+				float chance = 0.4f;
 				if (level >= 6) {
-					ob = 0.55f;
+					chance = 0.55f;
 				}
 				if (level >= 12) {
-					ob = 0.7f;
+					chance = 0.7f;
 				}
 				if (level >= 18) {
-					ob = 0.8f;
+					chance = 0.8f;
 				}
 				// There is one chance per unit of distance, and the first and last 5 units of the
 				// race span are skipped.
 				for (int i = 5; i < (endPos - startPos) * this.length - 5; i++) {
-					bool putObja = rnd.NextDouble () <= ob;
-					if (putObja) {
+					if (rnd.NextDouble () <= chance) {
 						putObstacle (startDist + i, rnd.Next (1, 4));
 						totalAdded++;
 					}
 				}
-				// This overwrites the level's required score, which Finished reads. At ob 0.55
+				// This overwrites the level's required score, which Finished reads. At chance 0.55
 				// with 40 obstacles it is floor(22) * 100 = 2200. Levels 1 and 2 keep their table
 				// value.
-				Tracks.Required [level - 1] = (Mathf.FloorToInt (ob * totalAdded)) * 100;
+				Tracks.Required [level - 1] = Mathf.FloorToInt (chance * totalAdded) * 100;
 			}
 		}
 
-		void putObstacle (float dist, int line)
+		void putObstacle (float dist, int lane)
 		{
 			var o = UnityEngine.Object.Instantiate (Ref.inst.obstacle) as Transform;
 			// Lanes 1 to 3 map to alphas 0.55, 0.6 and 0.65. The value is passed as alpha, not
 			// offset.
-			float off = (line - 2) * 0.05f + 0.6f;
-			PositionOnPath (o, dist, off);
+			float alpha = (lane - 2) * 0.05f + 0.6f;
+			PositionOnPath (o, dist, alpha);
 			o.rotation *= Quaternion.Euler( 0, 90, 0 );
 
 			o.GetComponentInChildren<BreakingBlock> ().onBreak = delegate {
@@ -294,7 +293,7 @@ namespace Views
 				LevelEvent ("Lost");
 			}
 			timeLabel.Text = string.Format ("Score {0}\nNeed {1}", score, required);
-			completedLabel.Text = string.Format (win ? "You win!" : "You lose");
+			completedLabel.Text = win ? "You win!" : "You lose";
 			nextButton.enabled = win;
 			onComplete (time, win);
 		}
@@ -336,21 +335,20 @@ namespace Views
 			var dir3 = (pos1 - pos).normalized;
 			// The normal to the surface comes from the forward direction crossed with the
 			// across-track direction. It is used both for the offset and as the up vector.
-			var dir24 = Vector3.Cross (dir, dir3);
-			pos += dir24 * offset;
-			var rot = Quaternion.LookRotation (dir2, dir24);
+			var normal = Vector3.Cross (dir, dir3);
+			pos += normal * offset;
+			var rot = Quaternion.LookRotation (dir2, normal);
 			t.rotation = rot;
 			t.position = pos;
 		}
 
-		public Vector3 GetPosDist (float dist, float ca)
+		public Vector3 GetPosDist (float dist, float alpha)
 		{
-			float scale = length;
 			// The distance becomes a fraction of the path length. The point is then dropped onto
 			// the track collider from 10 units above, and the raw spline point is kept if the ray
 			// misses.
-			float vs = dist / scale;
-			var pos = layer.transform.TransformPoint (layer.SampleSplines (loft, ca, vs));
+			float fraction = dist / length;
+			var pos = layer.transform.TransformPoint (layer.SampleSplines (loft, alpha, fraction));
 
 			var ray = new Ray (pos + Vector3.up * 10, Vector3.down);
 			RaycastHit hit;
